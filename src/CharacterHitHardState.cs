@@ -1,0 +1,97 @@
+using UnityEngine;
+
+public class CharacterHitHardState : BasicState
+{
+    protected BaseCharacter _parent;
+
+    public HitData hitData;
+
+    public Vector2 hitDirection;
+
+    private Vector2 _hitSpeed=Vector2.zero;
+    protected float _runStateTime;
+
+    /// <summary>
+    /// hit hard state
+    /// </summary>
+    public CharacterHitHardState(BaseCharacter fighter)
+    {
+        _stateID = StateID.HitHardStateID;
+        _parent = fighter;
+    }
+
+    public override void EnterState()
+    {
+        _parent.canBeTeleportAtk = true;
+
+        _parent.ForceFacingEnemy();
+        _parent.animator.Play(AnimationIndex.HIT_HARD);
+
+        _hitSpeed = hitData.pushVector;
+        _runStateTime = 0;
+
+        hitDirection = _parent.GetOpDirection() * -1.0f;
+
+        _parent.physicHandler.GetHit(new Vector2(hitDirection.x * _hitSpeed.x, _hitSpeed.y) * Time.deltaTime);
+    }
+
+    public override void ReloadState(ReloadStateParam reloadData = null)
+    {
+        _parent.ForceFacingEnemy();
+        _parent.animator.Play(AnimationIndex.HIT_HARD);
+        _parent.UpdateFacingEnemy();
+
+        hitDirection = _parent.GetOpDirection() * -1.0f;
+
+        _hitSpeed = hitData.pushVector;
+        _runStateTime = 0;
+
+        _parent.physicHandler.GetHit(new Vector2(hitDirection.x * _hitSpeed.x, _hitSpeed.y) * Time.deltaTime);
+    }
+
+    public override void ExcuseState()
+    {
+        if (_runStateTime < hitData.moveTime)
+        {
+           
+            if(_parent.physicHandler.IsHitWall)
+            {
+                hitDirection.x = -hitDirection.x*0.5f;
+            }
+            _parent.physicHandler.Move(new Vector2(hitDirection.x * _hitSpeed.x, _hitSpeed.y) * Time.deltaTime);
+
+            if(_hitSpeed.x > 0)
+            {
+                _hitSpeed = _hitSpeed - hitData.friction * _hitSpeed * Time.deltaTime;
+            }
+            else
+            {
+                _hitSpeed = Vector2.zero;
+            }
+        }
+        else
+        {
+            
+        }
+        _runStateTime = _runStateTime + Time.deltaTime;
+    }
+
+    public override void CheckNextState()
+    {
+        if(_parent.isDead)
+        {
+            _parent.ChangeState(_parent.deadState);
+            return;
+        }
+
+        if (_runStateTime > hitData.stunTime)
+        { 
+                _parent.ChangeState(_parent.idleState);
+        }
+    }
+
+    public override void ExitState()
+    {
+        _parent.canBeTeleportAtk = false;
+    }
+}

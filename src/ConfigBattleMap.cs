@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class ConfigBattleMapRecord
+{
+    public int id;
+    public string name;
+    public string prefab;
+}
+
+public class ConfigBattleMap : BNDataTable<ConfigBattleMapRecord>
+{
+
+}

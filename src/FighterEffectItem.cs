@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class FighterEffectItem
+{
+    public Transform prefab;
+    public Vector3 offset;
+}

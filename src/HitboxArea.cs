@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HitboxArea : MonoBehaviour {
+	[HideInInspector]
+	public BaseCharacter parent;
+
+    private void Awake()
+    {
+        parent = GetComponentInParent<BaseCharacter>();
+    }
+}

@@ -1,0 +1,6 @@
+using AFramework;
+using UnityEngine;
+
+public class MenuManager : SingletonMono<MenuManager>
+{
+}

@@ -1,0 +1,7 @@
+public class NullState : BasicState
+{
+    public NullState()
+    {
+        _stateID = StateID.NullStateID;
+    }
+}
