@@ -12,6 +12,8 @@ public class BattleMenuSingleton : SingletonMono<BattleMenu>
 }
 public class BattleMenu : BaseUIMenu
 {
+	public static BattleMenu instance { get { return SingletonMono<BattleMenu>.instance; } }
+	public static BattleMenu I { get { return instance; } }
 	[SerializeField]
 	public Image P1Avatar;
 	[SerializeField]

@@ -42,6 +42,15 @@ public class NpcControl : BaseCharacter {
         ChangeState(deadState);
         base.OnDead();
     }
+    public override void AlertAI(StateID stateID) {
+        aiControl.ResetAlertData();
+        aiControl.Alert(stateID);
+    }
+
+    public override void AlertUltimateSkill() {
+        aiControl.AlertUltimateMove();
+    }
+
     public AIControl GetAIControl() {
         return aiControl;
     }
