@@ -5,8 +5,9 @@
  *  - a ScriptableObject: its fields by name; enums by name; vectors and colours as objects or
  *    arrays; lists and arrays; [Serializable] classes; another asset by its path.
  *  - a prefab (GameObject): name, tag, layer, active, pos, scale, rot (degrees about z),
- *    components ("component": the class, then its serialized fields) and children. "./A/B" refers to an object of the
- *    prefab by its child path ("." is the root); any other string names another asset.
+ *    components ("component": the class, then its serialized fields) and children. In a
+ *    component, "./A/B" refers to an object by its path below the component's own object ("." is
+ *    that object); any other string names another asset.
  *  - a sprite or an audio clip asks for no file: a blank placeholder named by its path.
  * A loaded prefab is not in the scene; Instantiate makes a live copy, copying the serialized fields
  * and pointing references inside the copied objects at their copies.
@@ -188,7 +189,7 @@ namespace UnityEngine
             if (!json.TryGetProperty("name", out _)) root.name = name;
             foreach (var (component, data) in pending)
             {
-                Fill(component, data, root);
+                Fill(component, data, component.gameObject);
             }
             return root;
         }
@@ -220,7 +221,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void Fill(object target, JsonElement json, GameObject root)
+        internal static void Fill(object target, JsonElement json, GameObject owner)
         {
             var type = target.GetType();
             foreach (var prop in json.EnumerateObject())
@@ -230,11 +231,11 @@ namespace UnityEngine
                 var property = type.GetProperty(prop.Name, BindingFlags.Instance | BindingFlags.Public);
                 if (field != null)
                 {
-                    field.SetValue(target, Read(field.FieldType, prop.Value, root));
+                    field.SetValue(target, Read(field.FieldType, prop.Value, owner));
                 }
                 else if (property != null && property.CanWrite)
                 {
-                    property.SetValue(target, Read(property.PropertyType, prop.Value, root));
+                    property.SetValue(target, Read(property.PropertyType, prop.Value, owner));
                 }
                 else
                 {
@@ -243,7 +244,7 @@ namespace UnityEngine
             }
         }
 
-        private static object Read(Type t, JsonElement v, GameObject root)
+        private static object Read(Type t, JsonElement v, GameObject owner)
         {
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(string)) return v.GetString();
@@ -254,34 +255,34 @@ namespace UnityEngine
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 var element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = v.EnumerateArray().Select(item => Read(element, item, root)).ToList();
+                var items = v.EnumerateArray().Select(item => Read(element, item, owner)).ToList();
                 var array = Array.CreateInstance(element, items.Count);
                 for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
                 return t.IsArray ? array : Activator.CreateInstance(t, array);
             }
             if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String)
             {
-                return Reference(t, v.GetString(), root);
+                return Reference(t, v.GetString(), owner);
             }
             if (t.IsValueType && v.ValueKind == JsonValueKind.Array)
             {
                 var box = Activator.CreateInstance(t);
                 var fields = t.GetFields(BindingFlags.Instance | BindingFlags.Public);
                 int i = 0;
-                foreach (var item in v.EnumerateArray()) fields[i++].SetValue(box, Read(fields[i - 1].FieldType, item, root));
+                foreach (var item in v.EnumerateArray()) fields[i++].SetValue(box, Read(fields[i - 1].FieldType, item, owner));
                 return box;
             }
             var result = Activator.CreateInstance(t, true);
-            Fill(result, v, root);
+            Fill(result, v, owner);
             return result;
         }
 
-        private static object Reference(Type t, string path, GameObject root)
+        private static object Reference(Type t, string path, GameObject owner)
         {
             GameObject go;
             if (path == "." || path.StartsWith("./"))
             {
-                go = path == "." ? root : root?.transform.Find(path.Substring(2))?.gameObject;
+                go = path == "." ? owner : owner?.transform.Find(path.Substring(2))?.gameObject;
             }
             else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
