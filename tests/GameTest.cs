@@ -41,6 +41,16 @@ public abstract class GameTest : IDisposable
         PlayerLoop.Run(seconds);
     }
 
+    /// <summary>Runs frames until done says so, for at most the given seconds; true if it did.</summary>
+    protected static bool RunUntil(Func<bool> done, float seconds = 5f)
+    {
+        for (float t = 0; t < seconds && !done(); t += PlayerLoop.FrameTime)
+        {
+            PlayerLoop.Step();
+        }
+        return done();
+    }
+
     private static string PathOf(Transform t)
     {
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
@@ -90,13 +100,18 @@ public abstract class GameTest : IDisposable
         get { return SingletonMono<BattleManager>.I; }
     }
 
-    /// <summary>From the main menu into a battle of the given mode; the fight has begun on return.</summary>
-    protected static void StartBattle(string mode)
+    protected static T SingletonOf<T>() where T : MonoBehaviour
     {
+        return SingletonMono<T>.I;
+    }
+
+    /// <summary>From the main menu into a battle of the given mode; the fight has begun on return.</summary>
+    protected static void StartBattle(GameMode mode)
+    {
+        Singleton<GameData>.I.CurrentGameMode = mode;
         Tap("MainMenu/Start");
-        Tap("Modes/" + mode);
         Tap("GameModeMenu/Next");
-        if (mode == "TRAINING") Tap("ChooseFighter/Select");
+        if (mode == GameMode.TRAINING) Tap("ChooseFighter/Select");
         Tap("ChooseFighter/Fight");
         Run(2.7f);
     }
