@@ -33,14 +33,10 @@ namespace UnityEngine
             return Instantiate(original, null);
         }
 
-        /// <summary>Copies a prefab or live object into the scene, under parent with its local values.</summary>
+        /// <summary>Copies a prefab or live object (a GameObject or a component of one) into the scene, under parent with its local values.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            if (source == null)
-            {
-                return (T)Serialization.Copy(original, null);
-            }
+            GameObject source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = Serialization.CloneHierarchy(source, map);
             copy.name = source.name + "(Clone)";
