@@ -21,16 +21,18 @@ namespace UnityEngine.Events
             mListeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            mListeners.Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (var call in mListeners.ToArray())
             {
-                call();
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
     }

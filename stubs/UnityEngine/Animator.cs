@@ -38,7 +38,6 @@ namespace UnityEngine
         public float normalizedTime;
         public int fullPathHash;
         public int shortNameHash;
-        public float length;
     }
 
     public struct AnimatorClipInfo
@@ -105,7 +104,6 @@ namespace UnityEngine
                 normalizedTime = mTime / mClip.length,
                 fullPathHash = StringToHash("Base Layer." + mClip.name),
                 shortNameHash = StringToHash(mClip.name),
-                length = mClip.length,
             };
         }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
         public float pitch = 1f;
 
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
+        private bool isPaused;
 
         public void Play()
         {

@@ -208,8 +208,6 @@ namespace UnityEngine
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
         public bool CompareTag(string t)
         {
             return gameObject.tag == t;
@@ -218,11 +216,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -282,11 +275,6 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.routine == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            coroutines.Remove(routine);
-        }
-
         public void StopAllCoroutines()
         {
             coroutines.Clear();
@@ -319,10 +307,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
-        }
     }
 
     public class YieldInstruction
