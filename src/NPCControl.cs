@@ -42,6 +42,9 @@ public class NpcControl : BaseCharacter {
         ChangeState(deadState);
         base.OnDead();
     }
+    /// <summary>
+    /// The opponent's new state replaces the AI's alerts, so it reacts to what the opponent does now.
+    /// </summary>
     public override void AlertAI(StateID stateID) {
         aiControl.ResetAlertData();
         aiControl.Alert(stateID);

@@ -31,6 +31,16 @@ public class ModeTests : GameTest
     }
 
     [Fact]
+    public void TheComputerBlocksAKiBlastThatItSeesComing()
+    {
+        Singleton<GameData>.I.CurrentDifficulty = GameDifficult.HARD;
+        StartBattle(GameMode.ARCADE);
+        Assert.True(RunUntil(() => Battle.Npc.stateID == StateID.MoveStateID, 10f));
+        Press("KI");
+        Assert.True(RunUntil(() => Battle.Npc.stateID == StateID.BlockStateID, 0.3f));
+    }
+
+    [Fact]
     public void InTrainingNoDamageIsTakenAndTheComputerDoesNotAct()
     {
         StartBattle(GameMode.TRAINING);
