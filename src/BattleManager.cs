@@ -37,11 +37,10 @@ public class BattleManager : SingletonMono<BattleManager>
         mMap = Instantiate(Resources.Load<MapInfo>(maps[Random.Range(0, maps.Count)].prefab));
         CanvasManager.Push("BattleMenu");
 
-        Player = Instantiate(Resources.Load<PlayerControl>(PlayerPrefab));
-        Player.transform.position = mMap.P1Spawn.position;
-        Npc = CreateNpc(gameManager.P2FighterID);
+        Player = CreateFighter<PlayerControl>(PlayerPrefab, mMap.P1Spawn, gameManager.P1FighterID);
+        Npc = CreateFighter<NpcControl>(NpcPrefab, mMap.P2Spawn, gameManager.P2FighterID);
         Player._opponent = Npc;
-        Player.InitFighter(LoadLevels(gameManager.P1FighterID));
+        Npc._opponent = Player;
 
         BattleMenu.instance.ExcuteReadyFX(() =>
         {
@@ -51,19 +50,16 @@ public class BattleManager : SingletonMono<BattleManager>
         });
     }
 
-    private NpcControl CreateNpc(int fighterId)
+    /// <summary>
+    /// A fighter from its prefab at the spawn point, with the power levels of the fighter record.
+    /// </summary>
+    private static T CreateFighter<T>(string prefab, Transform spawn, int fighterId) where T : BaseCharacter
     {
-        var npc = Instantiate(Resources.Load<NpcControl>(NpcPrefab));
-        npc.transform.position = mMap.P2Spawn.position;
-        npc._opponent = Player;
-        npc.InitFighter(LoadLevels(fighterId));
-        return npc;
-    }
-
-    private static CharacterInfo[] LoadLevels(int fighterId)
-    {
+        var fighter = Instantiate(Resources.Load<T>(prefab));
+        fighter.transform.position = spawn.position;
         var levels = ConfigDataManager.configFighter.GetRecord(fighterId).GetLevelData();
-        return System.Array.ConvertAll(levels, path => Resources.Load<CharacterInfo>(path.Trim()));
+        fighter.InitFighter(System.Array.ConvertAll(levels, path => Resources.Load<CharacterInfo>(path.Trim())));
+        return fighter;
     }
 
     /// <summary>
@@ -99,7 +95,8 @@ public class BattleManager : SingletonMono<BattleManager>
         var gameManager = SingletonMono<GameManager>.I;
         gameManager.P2FighterID = GameManager.RandomFighter(true, gameManager.P2FighterID);
         Destroy(Npc.gameObject);
-        Npc = CreateNpc(gameManager.P2FighterID);
+        Npc = CreateFighter<NpcControl>(NpcPrefab, mMap.P2Spawn, gameManager.P2FighterID);
+        Npc._opponent = Player;
         Player._opponent = Npc;
         BattleMenu.instance.UpdateNewNPC();
         Npc.StartFight();

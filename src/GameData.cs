@@ -26,8 +26,9 @@ public class GameData : Singleton<GameData>
     /// <summary>The fighters on offer that cost nothing to play.</summary>
     public int[] GetUnlockedFighters()
     {
-        return ConfigDataManager.availableFighters
-            .Where(id => ConfigDataManager.configFighter.GetRecord(id).unlock_price == 0)
+        return ConfigDataManager.configFighter.records
+            .Where(record => record.unlock_price == 0)
+            .Select(record => record.id)
             .ToArray();
     }
 

@@ -74,6 +74,7 @@ namespace UnityEngine
     internal static class Serialization
     {
         private static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
+        private static readonly Dictionary<Type, FieldInfo[]> sFields = new Dictionary<Type, FieldInfo[]>();
 
         internal static Type FindType(string name)
         {
@@ -94,18 +95,19 @@ namespace UnityEngine
         }
 
         /// <summary>The fields Unity would serialize: public or [SerializeField], of a serializable type.</summary>
-        internal static IEnumerable<FieldInfo> Fields(Type type)
+        internal static FieldInfo[] Fields(Type type)
         {
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+            if (!sFields.TryGetValue(type, out var fields))
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                var list = new List<FieldInfo>();
+                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 {
-                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
-                    {
-                        yield return f;
-                    }
+                    list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType)));
                 }
+                sFields[type] = fields = list.ToArray();
             }
+            return fields;
         }
 
         private static bool Serializable(Type t)
@@ -123,7 +125,7 @@ namespace UnityEngine
                 case null:
                     return null;
                 case Object o:
-                    return map != null && map.TryGetValue(o, out var copy) ? copy : o;
+                    return map.TryGetValue(o, out var copy) ? copy : o;
                 case Array array:
                     var newArray = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (int i = 0; i < array.Length; i++) newArray.SetValue(Copy(array.GetValue(i), map), i);
