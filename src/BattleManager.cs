@@ -13,8 +13,6 @@ public class BattleManager : SingletonMono<BattleManager>
     public string NpcPrefab = "Fighters/Npc";
     /// <summary>Seconds a beaten survival opponent lies down before the next one comes.</summary>
     public float NewEnemyDelay = 2f;
-    /// <summary>How many times the player may be brought back in one run.</summary>
-    public int MaxReborn = 1;
 
     public PlayerControl Player { get; private set; }
     public NpcControl Npc { get; private set; }
@@ -23,14 +21,12 @@ public class BattleManager : SingletonMono<BattleManager>
 
     private MapInfo mMap;
     private int mDefeatNumber;
-    private int mRebornCount;
 
     public void StartBattle()
     {
         var gameManager = SingletonMono<GameManager>.I;
         Singleton<GameData>.I.LastSelectFighter = gameManager.P1FighterID;
         mDefeatNumber = 0;
-        mRebornCount = 0;
         IsBattleEnd = false;
 
         var maps = ConfigDataManager.configBattleMap.records;
@@ -107,9 +103,12 @@ public class BattleManager : SingletonMono<BattleManager>
         return mDefeatNumber;
     }
 
+    /// <summary>
+    /// Whether the knocked-out player may be brought back: the game offers no revive, so never.
+    /// </summary>
     public bool CanReborn()
     {
-        return mRebornCount < MaxReborn;
+        return false;
     }
 
     public void OnPause()

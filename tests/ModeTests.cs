@@ -84,19 +84,17 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void ASurvivalKnockOutLosesWhileThePlayerCanBeRebornAndElseWinsAfterADefeat()
+    public void ASurvivalKnockOutLosesWithNoOpponentBeatenAndWinsAfterADefeat()
     {
         StartBattle(GameMode.SURVIVAL);
         Battle.Player.HP = 0;
         Run(4.5f);
-        Assert.True(Battle.CanReborn());
+        Assert.False(IsOpen("WinPopup"));
         Assert.True(IsOpen("LosePopup"));
 
         PlayerLoop.Reset();
-        Singleton<GameData>.I.CurrentGameMode = GameMode.SURVIVAL;
         Object.Instantiate(Resources.Load<GameObject>("GameManager"));
         Run(0.05f);
-        Battle.MaxReborn = 0;
         StartBattle(GameMode.SURVIVAL);
         Battle.Npc.HP = 0;
         Run(2.1f);
