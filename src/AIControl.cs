@@ -107,7 +107,8 @@ public class AIControl : MonoBehaviour {
 
     private void DelayChangeTask(TaskIndex _taskIndex, float delay) {
         currentTask = _taskIndex;
-        ExecuteState(_parent.idleState, delay);
+        coroutine = ExecuteState(_parent.idleState, delay);
+        StartCoroutine(coroutine);
     }
 
     #region CONTROLLER

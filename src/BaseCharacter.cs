@@ -522,6 +522,11 @@ public class BaseCharacter : MonoBehaviour
     }
     private void ChangeAnimationController(string animatorController)
     {
+        var oldHolder = bodyTrans.Find("AnimatorHolder");
+        if (oldHolder != null)
+        {
+            Destroy(oldHolder.gameObject);
+        }
         var animHolder = new GameObject("AnimatorHolder");
         animHolder.transform.SetParent(bodyTrans);
         animHolder.transform.localScale = Vector3.one;
@@ -550,12 +555,13 @@ public class BaseCharacter : MonoBehaviour
             findClip.events = animClips[i].events;
         }
 
-        var transList = new List<Transform>(GetComponentsInChildren<Transform>(true));//true: find cả those children that aren't active
+        var transList = new List<Transform>(animHolder.GetComponentsInChildren<Transform>(true));//true: find cả those children that aren't active
         var result = transList.Find((x) => { return x.name == "hip bone"; });
         if (result != null)
         {
             mHipTransform = result;
         }
+        mHitObjectList.Clear();
         for (int i = 0; i < GlobalInfo.CharacterHitList.Length; i++)
         {
             string findName = GlobalInfo.CharacterHitList[i];

@@ -30,7 +30,7 @@ public class CameraShake : MonoBehaviour
             shakeDuration -= Time.deltaTime;
 
             //Lower shake amount
-            shakeAmount -= Time.deltaTime * 2;
+            shakeAmount = Mathf.Max(0f, shakeAmount - Time.deltaTime * 2);
         }
         else
         {

@@ -76,7 +76,7 @@ public class CharacterAtkComboState : BasicState
                 //friction to reduce hit force
                 if (_atkSpeed > 0)
                 {
-                    _atkSpeed = _atkSpeed - stateData.friction * Time.deltaTime;
+                    _atkSpeed = Mathf.Max(_atkSpeed - stateData.friction * Time.deltaTime, 0);
                 }
                 else
                 {

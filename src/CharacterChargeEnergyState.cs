@@ -24,6 +24,7 @@ public class CharacterChargeEnergyState : BasicState
             if (_parent.isMaxPowerLevel)
             {
                 isMaxKi = true;
+                waitTime = -1f;
                 _parent.animator.Play(AnimationIndex.IDLE);
             }
             else

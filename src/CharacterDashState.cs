@@ -23,6 +23,7 @@ public class CharacterDashState : BasicState
 
     public override void EnterState()
     {
+        _dashForward = true;
         if (_parent.inputCtr.moveX < 0)
         {
             _dashForward = false;

@@ -208,7 +208,7 @@ public class ChooseFighterMenu : BaseUIMenu
 
 				if (P1FighterID == fs[0])
 				{
-					P2FighterID = fs[1];
+					P2FighterID = fs.Length > 1 ? fs[1] : GameManager.RandomFighter(true, P1FighterID);
 				}
 				else
 				{

@@ -39,9 +39,9 @@ public class Kameha : BaseSkill
         if (this.boxCollider2D == null)
         {
             this.renderer = midPoint.GetComponent<SpriteRenderer>();
-            this.startSprWidth = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x / 2f;
-            this.midSprWidth = midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x / 2f;
-            this.endSprWidth = endPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x / 2f;
+            this.startSprWidth = startPoint.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2f;
+            this.midSprWidth = midPoint.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2f;
+            this.endSprWidth = endPoint.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2f;
             this.boxCollider2D = GetComponent<BoxCollider2D>();
         }
 
@@ -186,6 +186,7 @@ public class Kameha : BaseSkill
                             hitbox.parent.OnGetHit(hitData, hits[i].point);
                             var reloadPram = new SuperSkillReloadParam(true, false, false);
                             owner.currentState.ReloadState(reloadPram);
+                            break;
                         }
                         
                     }

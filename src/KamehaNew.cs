@@ -36,7 +36,7 @@ public class KamehaNew : BaseSkill
     private bool canHitOp;
     private bool isEndSkill;
 
-    float mBeginPointOffset, mEndPointOffset;
+    float mBeginPointOffset, mEndPointOffset, mColliderHeight;
 
     private void Awake()
     {
@@ -54,6 +54,7 @@ public class KamehaNew : BaseSkill
         {
             this.renderer = midPoint.GetComponent<SpriteRenderer>();
             this.boxCollider2D = GetComponent<BoxCollider2D>();
+            mColliderHeight = boxCollider2D.size.y;
             this.startPointCollider = startPoint.GetComponent<Collider2D>();
             this.midPointCollider = midPoint.GetComponent<Collider2D>();
             this.endPointCollider = endPoint.GetComponent<Collider2D>();
@@ -106,6 +107,7 @@ public class KamehaNew : BaseSkill
 
         var size = this.boxCollider2D.size;
         size.x = totalWidth / Mathf.Abs(this.transform.localScale.x);
+        size.y = mColliderHeight;
         this.boxCollider2D.size = size;
         size.y = 0;
         size.x /= 2;
@@ -139,6 +141,7 @@ public class KamehaNew : BaseSkill
 
         var size = this.boxCollider2D.size;
         size.x = totalWidth / Mathf.Abs(this.transform.localScale.x);
+        size.y = mColliderHeight;
         this.boxCollider2D.size = size;
         size.y = 0;
         size.x /= 2;
@@ -225,6 +228,7 @@ public class KamehaNew : BaseSkill
                             fx.position = hits[i].point;
                             var reloadPram = new SuperSkillReloadParam(true, false, false);
                             owner.currentState.ReloadState(reloadPram);
+                            break;
                         }
 
                     }

@@ -102,7 +102,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void ChargingFillsKiAndAtFullKiTransforms()
+    public void ChargingFillsKiAndAtFullKiTransformsAndAtTheLastLevelReleasingEndsTheCharge()
     {
         StartBattle(GameMode.TRAINING);
         var player = Battle.Player;
@@ -116,6 +116,23 @@ public class BattleTests : GameTest
         Assert.Equal("transform_02", Clip(player));
         Assert.InRange(player.KI, 50f, 51f);
         Assert.Equal(500, Battle.Player.currentPowerData.maxHP);
+
+        Press("ATK");
+        Assert.True(RunUntil(() => player.stateID == StateID.IdleStateID));
+        player.KI = 100;
+        Press("CHARGE", 0.1f);
+        Run(0.1f);
+        Assert.Equal(StateID.IdleStateID, player.stateID);
+    }
+
+    [Fact]
+    public void AShakeLongerThanItsStrengthSettles()
+    {
+        StartBattle(GameMode.TRAINING);
+        var camera = Find("BattleCamera/Camera").transform;
+        SingletonOf<BattleCamera>().Shake(0.2f, 1f);
+        Run(0.5f);
+        Assert.Equal(Vector3.zero, camera.localPosition);
     }
 
     [Fact]

@@ -50,6 +50,7 @@ public class BehaviourTreeLibraryTests
         Assert.Equal(2, runs);
         Assert.Equal(new[] { BTState.Failure, BTState.Failure }, Ticks(new Action(Fails), 2));
         Assert.Equal(4, runs);
+        Assert.Contains("TwoSteps", new Action(TwoSteps).ToString());
         Assert.Equal(BTState.Abort, new Terminate().Tick());
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using AFramework;
 using AFramework.UI;
 using UnityEngine.UI;
@@ -150,6 +151,30 @@ public class MenuTests : GameTest
         Assert.Equal(2, GameManager.I.P1FighterID);
         Assert.Equal(3, GameManager.I.P2FighterID);
         Assert.True(IsOpen("PreBattle"));
+    }
+
+    [Fact]
+    public void TrainingSelectWithOneUnlockedFighterTakesAnotherAsP2()
+    {
+        var locked = ConfigDataManager.configFighter.records.Where(r => r.id != 1 && r.unlock_price == 0).ToList();
+        locked.ForEach(r => r.unlock_price = 100);
+        try
+        {
+            Tap("MainMenu/Start");
+            Tap("Modes/TRAINING");
+            Tap("GameModeMenu/Next");
+            Tap("ChooseFighter/Select");
+            Assert.Equal("AKIRA", TextAt("ChooseFighter/P1/Name"));
+            string p2 = TextAt("ChooseFighter/P2/Name");
+            Tap("ChooseFighter/Fight");
+            Assert.NotEqual(1, GameManager.I.P2FighterID);
+            Assert.Equal(ConfigDataManager.configFighter.GetRecord(GameManager.I.P2FighterID).name, p2);
+            Assert.True(IsOpen("PreBattle"));
+        }
+        finally
+        {
+            locked.ForEach(r => r.unlock_price = 0);
+        }
     }
 
     [Fact]

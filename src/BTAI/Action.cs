@@ -48,7 +48,7 @@ namespace BTAI {
         }
 
         public override string ToString() {
-            return "Action : " + fn.Method.ToString();
+            return "Action : " + (fn ?? (Delegate)coroutineFactory).Method.ToString();
         }
     }
 }

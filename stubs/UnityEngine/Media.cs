@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Rect rect;
+        public Bounds bounds;
     }
 
     public class Material : Object

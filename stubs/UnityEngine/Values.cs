@@ -1,6 +1,6 @@
 /*
- * Stand-in for Unity's value types and small static services: Vector2, Vector3, Color, Rect,
- * Bounds, Mathf, Random, Time, Debug, LayerMask (the project's layer names are read from
+ * Stand-in for Unity's value types and small static services: Vector2, Vector3, Color, Bounds,
+ * Mathf, Random, Time, Debug, LayerMask (the project's layer names are read from
  * ProjectSettings/TagManager.json), KeyCode and the inspector attributes.
  */
 using System;
@@ -131,17 +131,6 @@ namespace UnityEngine
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 
         public override string ToString() { return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})"; }
-    }
-
-    [Serializable]
-    public struct Rect
-    {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Vector2 size { get { return new Vector2(width, height); } }
     }
 
     public struct Bounds
