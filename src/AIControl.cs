@@ -67,7 +67,7 @@ public class AIControl : MonoBehaviour {
         _currentMap = GameObject.FindGameObjectWithTag ("MAP").GetComponent<MapInfo>();
         _parent = GetComponentInParent<NpcControl>();
         currentTask = TaskIndex.None;
-        var aiLevel =AFramework.SingletonMono<GameManager>.I.RandomAILevel();
+        var aiLevel =GameManager.I.RandomAILevel();
         aiParam = ConfigDataManager.configAI.GetRecord(aiLevel);
         mDelayThink = -1;
     }

@@ -62,7 +62,7 @@ public class CharacterChargeEnergyState : BasicState
                 {
                     isActiveCharge = true;
 
-                    AFramework.SingletonMono<BattleCamera>.I.Shake(0.7f, 0.3f);
+                    BattleCamera.I.Shake(0.7f, 0.3f);
 
                     _parent.animator.Play(AnimationIndex.CHARGE);
                     _parent.effectSpam.ShowAuraTranform(false, UnityEngine.Color.white);

@@ -214,7 +214,7 @@ public class KamehaNew : BaseSkill
                                 hitTime++;
                                 lastHitTime = Time.time;
                                 hitbox.parent.OnGetHit(hitNormal, hits[i].point);
-                                AFramework.SingletonMono<BattleCamera>.I.Shake(1, 0.3f);
+                                BattleCamera.I.Shake(1, 0.3f);
                                 var fx = owner.effectSpam.SpawnPrefab(hitNormal.hitFx);
                                 fx.position = hits[i].point;
                             }
@@ -223,7 +223,7 @@ public class KamehaNew : BaseSkill
                         {
                             isEndSkill = true;
                             hitbox.parent.OnGetHit(hitData, hits[i].point);
-                            AFramework.SingletonMono<BattleCamera>.I.Shake(1.5f, 0.5f);
+                            BattleCamera.I.Shake(1.5f, 0.5f);
                             var fx = owner.effectSpam.SpawnPrefab(hitData.hitFx);
                             fx.position = hits[i].point;
                             var reloadPram = new SuperSkillReloadParam(true, false, false);

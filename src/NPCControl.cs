@@ -31,12 +31,12 @@ public class NpcControl : BaseCharacter {
         }
         // In survival mode the next enemy is brought in while BattleManager reports the mode
         // unfinished; otherwise the opponent wins and the battle ends with true.
-        if (AFramework.Singleton<GameData>.I.CurrentGameMode == GameMode.SURVIVAL && !AFramework.SingletonMono<BattleManager>.I.CheckEndSurvivalMode()) {
-            AFramework.SingletonMono<BattleManager>.I.ShowNewEnemy();
+        if (GameData.I.CurrentGameMode == GameMode.SURVIVAL && !BattleManager.I.CheckEndSurvivalMode()) {
+            BattleManager.I.ShowNewEnemy();
         } else {
             _opponent.OnWin();
-            AFramework.SingletonMono<BattleManager>.I.BattleEnd(true);
-            AFramework.SingletonMono<BattleMenu>.instance.ActEndFight(true);
+            BattleManager.I.BattleEnd(true);
+            BattleMenu.instance.ActEndFight(true);
         }
 
         ChangeState(deadState);

@@ -22,8 +22,8 @@ public class PlayerControl : BaseCharacter {
             return;
         }
         // Reports the loss before the opponent's win and this fighter's death state.
-        AFramework.SingletonMono<BattleManager>.I.BattleEnd(false);
-        AFramework.SingletonMono<BattleMenu>.instance.ActEndFight(false);
+        BattleManager.I.BattleEnd(false);
+        BattleMenu.instance.ActEndFight(false);
         _opponent.OnWin();
         ChangeState(deadState);
         base.OnDead();
@@ -33,7 +33,7 @@ public class PlayerControl : BaseCharacter {
         base.OnGetHit(hit, position);
         // Vibrates only for hits with a direction and when vibration is switched on in GameData;
         // the base hit handling runs first.
-        if (hit.hitDirection != HitDirection.None && AFramework.Singleton<GameData>.I.GetVibrationStatus()) {
+        if (hit.hitDirection != HitDirection.None && GameData.I.GetVibrationStatus()) {
             MMVibrationManager.Haptic(HapticTypes.LightImpact);
         }
     }
