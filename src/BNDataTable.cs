@@ -104,7 +104,7 @@ public class BNDataTable<TRecord> : ScriptableObject
         int found = NormalSearch(0, records.Count, value);
         if (found < 0)
         {
-            return (TRecord)null;
+            return null;
         }
         return records[found];
     }

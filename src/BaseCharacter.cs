@@ -222,7 +222,7 @@ public class BaseCharacter : MonoBehaviour
         {
             BattleCamera.I.Shake(0.7f, 0.3f);
         }
-        BattleMenu.I.OnHitCount((int)opMask == (1 << (int)GlobalInfo.PlayerMask));
+        BattleMenu.I.OnHitCount((int)opMask == (1 << GlobalInfo.PlayerMask));
     }
     private void OnGetNormalHit(HitData hit, Vector3 position)
     {
@@ -579,7 +579,7 @@ public class BaseCharacter : MonoBehaviour
             psMain.scalingMode = ParticleSystemScalingMode.Hierarchy;
         }
 
-        animHolder.SetLayerRecursively((int)GlobalInfo.IgnoreRaycastMask);
+        animHolder.SetLayerRecursively(GlobalInfo.IgnoreRaycastMask);
     }
     private void LoadStateData()
     {

@@ -8,7 +8,7 @@ public class BaseSkill : MonoBehaviour
     public virtual void StartSkill(BaseCharacter owner_)
     {
         this.owner = owner_;
-        this.targetMask = (LayerMask)(1 << gameObject.layer);
+        this.targetMask = 1 << gameObject.layer;
         this.targetMask = targetMask | owner.opMask;
     }
 

@@ -141,13 +141,12 @@ public class BattleMenu : BaseUIMenu
 
 	IEnumerator ReadyFX(System.Action callback)
 	{
-		var backupCallback = callback;
 		VFX_Fight.gameObject.SetActive(true);
 		VFX_Fight.Play("VFX_Fight_UI");
 		yield return new WaitForSeconds(VFX_Fight.GetCurrentAnimatorClipInfo(0)[0].clip.length + 0.5f);
 		VFX_Fight.gameObject.SetActive(false);
 
-		backupCallback?.Invoke();
+		callback?.Invoke();
 	}
 
 	// New npc fight to P1

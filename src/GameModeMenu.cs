@@ -44,7 +44,7 @@ public class GameModeMenu : BaseUIMenu
 			var mode = (GameMode)i;
 			ModeButtonText[i].text = mode.ToString();
 			ModeButton[i].image.sprite = SingletonMono<GlobalInfo>.I.GameModeButtonSprite[0];
-			ModeButtonText[i].color = SingletonMono<GlobalInfo>.I.GameModeTextColor[mCurrentGameMode == (GameMode)i ? 1 : 0];
+			ModeButtonText[i].color = SingletonMono<GlobalInfo>.I.GameModeTextColor[mCurrentGameMode == mode ? 1 : 0];
 			ModeButton[i].onClick.AddListener(() => OnSelectMode(mode));
 		}
 
