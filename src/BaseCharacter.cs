@@ -169,7 +169,7 @@ public class BaseCharacter : MonoBehaviour
     /// <param name="_lvPowerInfo"></param>
     public virtual void InitFighter(CharacterInfo[] _lvPowerInfo)
     {
-        var components = GetComponentsInChildren<Transform>(true);//true: find cả those children that aren't active
+        var components = GetComponentsInChildren<Transform>(true);//true: also find those children that aren't active
         foreach (var item in components)
         {
             if (item.name == "ATK_COLLIDER")
@@ -555,7 +555,7 @@ public class BaseCharacter : MonoBehaviour
             findClip.events = animClips[i].events;
         }
 
-        var transList = new List<Transform>(animHolder.GetComponentsInChildren<Transform>(true));//true: find cả those children that aren't active
+        var transList = new List<Transform>(animHolder.GetComponentsInChildren<Transform>(true));//true: also find those children that aren't active
         var result = transList.Find((x) => { return x.name == "hip bone"; });
         if (result != null)
         {
